@@ -197,6 +197,9 @@ public class NetworkCarController : MonoBehaviour
         // The root is set directly because ReplaceLayerHierarchically only visits children.
         exteriorCamera.gameObject.layer = LayerMask.NameToLayer("MyCar");
         ReplaceLayerHierarchically(exteriorCamera, "Car", "MyCar");
+
+        // an idle player is kicked back: leaving the room makes NetworkGame disconnect
+        onTimeoutEventHandler = Manager.Instance.network._roomMaker.LeaveRoom;
     }
 
     /// <summary>

@@ -62,6 +62,7 @@ public class NetworkPanel : MonoBehaviour
 
         _connection = _network._connection;
         _roomMaker = _network._roomMaker;
+        _roomMaker.OnEventHandler += OnRoomMakerEventHandler;
         _autoQualityChooser = _network._autoQualityChooser;
     }
 
@@ -120,8 +121,7 @@ public class NetworkPanel : MonoBehaviour
 
             #endregion
         }
-
-        if (!isValid)
+        else
         {
             NGUITools.SetActive(LbBack.gameObject, true);
             LbResume.text = Localization.Get("minimum_req_wifi");

@@ -1,0 +1,11 @@
+namespace GaldaRa.Network
+{
+	public enum ConnectionEventType
+	{
+		Success,
+		PingRejection,
+		Fail,
+		MaxClientsRejection,
+		Disconnection
+	}
+}

@@ -1,0 +1,8 @@
+namespace GaldaRa.Network
+{
+	public enum NetworkControllerEventType
+	{
+		Instantiate,
+		AfterSynchronized
+	}
+}

@@ -1,0 +1,9 @@
+namespace GaldaRa.Network
+{
+	public enum RoomMakerEventType
+	{
+		Joined,
+		Fail,
+		Leave
+	}
+}

@@ -1,0 +1,4 @@
+public interface IRewardItem
+{
+	void GiveReward();
+}

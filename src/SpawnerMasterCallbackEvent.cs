@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void SpawnerMasterCallbackEvent(Vector3 position);
