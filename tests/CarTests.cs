@@ -3,7 +3,7 @@ using Xunit;
 
 public class CarTests
 {
-	Scene scene = NetworkTests.Fresh();
+	Scene scene = Play.Fresh();
 
 	/// <summary>A car as the network instantiates it: built, activated, then told.</summary>
 	NetworkCarController Car(PhotonPlayer owner, int viewId)
@@ -36,7 +36,7 @@ public class CarTests
 	[Fact]
 	public void MyCarShowsInteriorMovesCarLayersAndChatsOnline()
 	{
-		NetworkTests.JoinRoom(scene);
+		Play.JoinRoom(scene);
 		NetworkCarController car = Car(PhotonNetwork.player, 1);
 		CarVisuals visuals = car.GetComponent<CarVisuals>();
 		Assert.True(visuals.interiorRoot.activeSelf);
@@ -93,13 +93,13 @@ public class CarTests
 	[Fact]
 	public void IdleCarLeavesRoomOncePerIdlePeriod()
 	{
-		NetworkTests.JoinRoom(scene);
+		Play.JoinRoom(scene);
 		NetworkCarController car = Car(PhotonNetwork.player, 1);
 		int timeouts = 0;
 		car.onTimeoutEventHandler += () => timeouts++;
-		NetworkTests.Frames(60, 1);
+		Play.Frames(60, 1);
 		Assert.True(PhotonNetwork.inRoom);
-		NetworkTests.Frames(10, 1);
+		Play.Frames(10, 1);
 		Assert.Equal(1, timeouts);
 		Assert.False(PhotonNetwork.inRoom);
 		Assert.False(PhotonNetwork.connected);
@@ -110,12 +110,12 @@ public class CarTests
 	{
 		NetworkCarController car = Car(PhotonNetwork.player, 1);
 		car.transform.position = new Vector3(5, 0, 0);
-		NetworkTests.Frames(1, 2.1f);
+		Play.Frames(1, 2.1f);
 		Assert.Equal(new Vector3(5, 0, 0), scene.manager.networkManager.lastPositionAndRotation.position);
 		PhotonNetwork.Disconnect();
-		NetworkTests.Frames(1, 2.1f);
+		Play.Frames(1, 2.1f);
 		car.transform.position = new Vector3(9, 0, 0);
-		NetworkTests.Frames(2, 2.1f);
+		Play.Frames(2, 2.1f);
 		Assert.Equal(new Vector3(5, 0, 0), scene.manager.networkManager.lastPositionAndRotation.position);
 	}
 

@@ -4,7 +4,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class NetworkTests
+/// <summary>Runs the game as its scene and a player would.</summary>
+public static class Play
 {
 	public static Scene Fresh()
 	{
@@ -26,6 +27,18 @@ public class NetworkTests
 		Assert.True(GoOnline(scene));
 	}
 
+	public static bool GoOnline(Scene scene)
+	{
+		bool joined = false;
+		scene.networkPanel.Show(() => joined = true);
+		scene.networkPanel.StartConnectingProcess();
+		Frames(150);
+		return joined;
+	}
+}
+
+public class NetworkTests
+{
 	[Fact]
 	public void ConnectPanelShowsSavedNameAndEditBecomesOnlineName()
 	{
@@ -40,21 +53,12 @@ public class NetworkTests
 		Assert.Equal("Driver", PhotonNetwork.player.name);
 	}
 
-	public static bool GoOnline(Scene scene)
-	{
-		bool joined = false;
-		scene.networkPanel.Show(() => joined = true);
-		scene.networkPanel.StartConnectingProcess();
-		Frames(150);
-		return joined;
-	}
-
 	[Fact]
 	public void GoingOnlineJoinsRoomAndLoadsLevel2()
 	{
-		Scene scene = Fresh();
+		Scene scene = Play.Fresh();
 		PhotonServer.rooms.Add(new RoomInfo("Highway"));
-		Assert.True(GoOnline(scene));
+		Assert.True(Play.GoOnline(scene));
 		Assert.True(PhotonNetwork.inRoom);
 		Assert.Equal(2, PhotonNetwork.loadedLevel);
 		Assert.Equal(Color.green, scene.networkPanel.LbLatencyTest.color);
@@ -69,14 +73,14 @@ public class NetworkTests
 	[InlineData("ping", "minimum_req_connection")]
 	public void EachFailureShowsBackAndItsMessage(string failure, string message)
 	{
-		Scene scene = Fresh();
+		Scene scene = Play.Fresh();
 		PhotonServer.rooms.Add(new RoomInfo("Highway"));
 		if (failure == "wifi") Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
 		if (failure == "device") SystemInfo.graphicsMemorySize = 32;
 		PhotonServer.refuseConnection = failure == "refused";
 		PhotonServer.clientLimitReached = failure == "full";
 		if (failure == "ping") PhotonServer.ping = 500;
-		Assert.False(GoOnline(scene));
+		Assert.False(Play.GoOnline(scene));
 		Assert.True(scene.networkPanel.LbBack.gameObject.activeSelf);
 		Assert.Equal(Localization.Get(message), scene.networkPanel.LbResume.text);
 		Assert.False(PhotonNetwork.inRoom);
@@ -85,37 +89,37 @@ public class NetworkTests
 	[Fact]
 	public void PingRejectionIsRecheckedAndJoinsWhenPingIsBackUnder()
 	{
-		Scene scene = Fresh();
+		Scene scene = Play.Fresh();
 		PhotonServer.rooms.Add(new RoomInfo("Highway"));
 		PhotonServer.ping = 500;
 		scene.manager.network._connection.OnEventHandler += (sender, args) =>
 		{
 			if (args.Type == ConnectionEventType.PingRejection) PhotonServer.ping = 80;
 		};
-		Assert.True(GoOnline(scene));
+		Assert.True(Play.GoOnline(scene));
 	}
 
 	[Fact]
 	public void FailedRandomJoinDisconnects()
 	{
-		Scene scene = Fresh();
+		Scene scene = Play.Fresh();
 		PhotonServer.rooms.Add(new RoomInfo("Full") { open = false });
-		Assert.False(GoOnline(scene));
+		Assert.False(Play.GoOnline(scene));
 		Assert.False(PhotonNetwork.connected);
 	}
 
 	[Fact]
 	public void NewSceneDestroysPlayerObjectsLeavesRoomThenDisconnects()
 	{
-		Scene scene = Fresh();
-		JoinRoom(scene);
+		Scene scene = Play.Fresh();
+		Play.JoinRoom(scene);
 		GameObject mine = new GameObject("Mine");
 		mine.AddComponent<PhotonView>();
 		Object.Destroy(scene.manager.network.gameObject);
 		new GameObject("Network").AddComponent<NetworkGame>();
 		Assert.False(mine);
 		Assert.False(PhotonNetwork.inRoom);
-		Frames(2);
+		Play.Frames(2);
 		Assert.Equal(-1, PhotonNetwork.player.ID);
 		Assert.True(PhotonNetwork.offlineMode);
 		PhotonNetwork.offlineMode = false;
@@ -125,9 +129,9 @@ public class NetworkTests
 	[Fact]
 	public void NewSceneOutsideRoomDisconnects()
 	{
-		Scene scene = Fresh();
+		Scene scene = Play.Fresh();
 		scene.manager.network._connection.Connect();
-		Frames(1);
+		Play.Frames(1);
 		new GameObject("Network").AddComponent<NetworkGame>();
 		Assert.False(PhotonNetwork.connected);
 	}
@@ -135,13 +139,13 @@ public class NetworkTests
 	[Fact]
 	public void NewerVersionMarksObsoleteAndPlayersGetChatLines()
 	{
-		Scene scene = Fresh();
-		JoinRoom(scene);
+		Scene scene = Play.Fresh();
+		Play.JoinRoom(scene);
 		PhotonPlayer rival = new PhotonPlayer(5, "Rival");
 		rival.customProperties["version"] = SettingsManager.GetMultiplayerVersion() + 1;
 		PhotonServer.PlayerJoins(rival);
 		PhotonServer.PlayerLeaves(rival);
-		Frames(1);
+		Play.Frames(1);
 		Assert.True(SettingsManager.GetIsObsolete());
 		Assert.Equal(SettingsManager.GetMultiplayerVersion() + 1, SettingsManager.GetNewestVersion());
 		Assert.Equal("Rival joined the game\nRival left the game\n", scene.manager.guiGameLogic.pnChat.GetComponent<UILabel>().text);
@@ -152,13 +156,13 @@ public class NetworkTests
 	[InlineData(false, false)]
 	public void SameVersionPlayerPassesOnlyTrueObsolete(bool theirs, bool expected)
 	{
-		Scene scene = Fresh();
-		JoinRoom(scene);
+		Scene scene = Play.Fresh();
+		Play.JoinRoom(scene);
 		PhotonPlayer peer = new PhotonPlayer(5, "Peer");
 		peer.customProperties["version"] = SettingsManager.GetMultiplayerVersion();
 		peer.customProperties["obsolete"] = theirs;
 		PhotonServer.PlayerJoins(peer);
-		Frames(1);
+		Play.Frames(1);
 		Assert.Equal(expected, SettingsManager.GetIsObsolete());
 	}
 }

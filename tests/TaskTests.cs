@@ -5,7 +5,7 @@ using Xunit;
 
 public class TaskTests
 {
-	Scene scene = NetworkTests.Fresh();
+	Scene scene = Play.Fresh();
 
 	TaskManager tasks => scene.manager.taskManager;
 
@@ -67,7 +67,7 @@ public class TaskTests
 		Assert.Equal(30, SettingsManager.GetRewardValue(TaskManager.TaskId.keyTaskHourReward.ToString()));
 		tasks.CancelSaveDataRewardsLoop();
 		tasks.taskHour.AddProgress(30);
-		NetworkTests.Frames(3, 1);
+		Play.Frames(3, 1);
 		Assert.Equal(30, SettingsManager.GetRewardValue(TaskManager.TaskId.keyTaskHourReward.ToString()));
 	}
 
