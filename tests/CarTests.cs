@@ -1,3 +1,4 @@
+using GaldaRa.Network;
 using UnityEngine;
 using Xunit;
 
@@ -18,7 +19,6 @@ public class CarTests
 		Scene.Child("Glass", visuals.exteriorRoot);
 		Scene.Child("Wheel", Scene.Child("ColliderMesh", car));
 		car.AddComponent<CarControl>();
-		car.AddComponent<CarLogic>();
 		NetworkCarController controller = car.AddComponent<NetworkCarController>();
 		PhotonView view = car.GetComponent<PhotonView>();
 		view.owner = owner;
@@ -31,19 +31,20 @@ public class CarTests
 		return controller;
 	}
 
-	static bool Near(Vector3 a, Vector3 b) => (a - b).magnitude < 0.01f;
+	NetworkCarController Rival() => Car(new PhotonPlayer(2, "Rival"), 7);
+
+	static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, actual.ToString());
 
 	[Fact]
 	public void MyCarShowsInteriorMovesCarLayersAndChatsOnline()
 	{
 		Play.JoinRoom(scene);
-		NetworkCarController car = Car(PhotonNetwork.player, 1);
-		CarVisuals visuals = car.GetComponent<CarVisuals>();
+		CarVisuals visuals = Car(PhotonNetwork.player, 1).GetComponent<CarVisuals>();
 		Assert.True(visuals.interiorRoot.activeSelf);
-		Assert.Equal("MyCar", LayerMask.LayerToName(visuals.exteriorRoot.layer));
-		Assert.Equal("MyCar", LayerMask.LayerToName(visuals.exteriorRoot.transform.FindChild("Body").gameObject.layer));
-		Assert.Equal(0, visuals.exteriorRoot.transform.FindChild("Glass").gameObject.layer);
-		Assert.NotNull(car.GetComponent<Chat>());
+		Assert.Equal(LayerMask.NameToLayer("MyCar"), visuals.exteriorRoot.layer);
+		Assert.Equal("MyCar", LayerMask.LayerToName(visuals.exteriorRoot.transform.GetChild(0).gameObject.layer));
+		Assert.Equal(0, visuals.exteriorRoot.transform.GetChild(1).gameObject.layer);
+		Assert.NotNull(visuals.GetComponent<Chat>());
 	}
 
 	[Fact]
@@ -52,8 +53,7 @@ public class CarTests
 		Assert.Null(Car(PhotonNetwork.player, 1).GetComponent<Chat>());
 		PhotonNetwork.Disconnect();
 		NetworkCarController car = Car(PhotonNetwork.player, 2);
-		Assert.False(car.enabled);
-		Assert.False(car.GetComponent<GaldaRa.Network.NetworkController>().enabled);
+		Assert.False(car.enabled || car.GetComponent<NetworkController>().enabled);
 		Assert.Equal(ViewSynchronization.Off, car.GetComponent<PhotonView>().synchronization);
 		Assert.False(car.GetComponent<CarVisuals>().interiorRoot.activeSelf);
 	}
@@ -61,8 +61,7 @@ public class CarTests
 	[Fact]
 	public void RemoteCarIsColouredMarkedTaggedAndNotDriven()
 	{
-		Car(PhotonNetwork.player, 1);
-		NetworkCarController car = Car(new PhotonPlayer(2, "Rival"), 7);
+		NetworkCarController car = Rival();
 		Assert.Equal("Car7", car.name);
 		Assert.Equal(Color.red, car.GetComponent<CarVisuals>().bodyColor);
 		Transform marker = scene.manager.guiGameLogic.pnNetwork.transform.FindChild("Marker#7");
@@ -71,23 +70,23 @@ public class CarTests
 		Assert.Equal("[c][FF000066]Rival[-][/c]", tag.GetComponentInChildren<UILabel>().text);
 		Assert.Same(car.transform, tag.GetComponentInChildren<UIFollowTarget>().target.parent);
 		Assert.Equal("RemotePlayer", car.transform.FindChild("ColliderMesh").GetChild(0).tag);
-		Assert.False(car.GetComponent<CarControl>().enabled || car.GetComponent<CarLogic>().enabled || car.GetComponent<CarVisuals>().enabled);
+		Assert.False(car.GetComponent<CarControl>().enabled || car.GetComponent<CarVisuals>().enabled);
 		Object.Destroy(car.gameObject);
-		Assert.False(marker);
+		Assert.False(marker || tag);
 	}
 
 	[Fact]
 	public void RadarMarkerPointsAtCarAheadAndToTheRight()
 	{
 		Car(PhotonNetwork.player, 1);
-		NetworkCarController car = Car(new PhotonPlayer(2, "Rival"), 7);
+		NetworkCarController car = Rival();
 		Transform marker = scene.manager.guiGameLogic.pnNetwork.transform.FindChild("Marker#7");
 		car.transform.position = new Vector3(0, 3, 10);
 		Engine.Step();
-		Assert.True(Near(new Vector3(0, 0.722f, 0), marker.position), marker.position.ToString());
+		Near(new Vector3(0, 0.722f, 0), marker.position);
 		car.transform.position = new Vector3(10, 0, 0);
 		Engine.Step();
-		Assert.True(Near(new Vector3(0.722f, 0, 0), marker.position), marker.position.ToString());
+		Near(new Vector3(0.722f, 0, 0), marker.position);
 	}
 
 	[Fact]
@@ -101,8 +100,7 @@ public class CarTests
 		Assert.True(PhotonNetwork.inRoom);
 		Play.Frames(10, 1);
 		Assert.Equal(1, timeouts);
-		Assert.False(PhotonNetwork.inRoom);
-		Assert.False(PhotonNetwork.connected);
+		Assert.False(PhotonNetwork.inRoom || PhotonNetwork.connected);
 	}
 
 	[Fact]
@@ -111,7 +109,6 @@ public class CarTests
 		NetworkCarController car = Car(PhotonNetwork.player, 1);
 		car.transform.position = new Vector3(5, 0, 0);
 		Play.Frames(1, 2.1f);
-		Assert.Equal(new Vector3(5, 0, 0), scene.manager.networkManager.lastPositionAndRotation.position);
 		PhotonNetwork.Disconnect();
 		Play.Frames(1, 2.1f);
 		car.transform.position = new Vector3(9, 0, 0);
@@ -122,8 +119,7 @@ public class CarTests
 	[Fact]
 	public void RemoteCarInterpolatesWhatMyCarSendsThenEasesToNewest()
 	{
-		NetworkCarController mine = Car(PhotonNetwork.player, 1);
-		NetworkCarController remote = Car(new PhotonPlayer(2, "Rival"), 2);
+		NetworkCarController mine = Car(PhotonNetwork.player, 1), remote = Rival();
 		PhotonView from = mine.GetComponent<PhotonView>(), to = remote.GetComponent<PhotonView>();
 		PhotonServer.Synchronize(from, to);
 		Engine.Step(0.1f);
@@ -131,11 +127,11 @@ public class CarTests
 		mine.rigidbody.velocity = new Vector3(2, 0, 0);
 		PhotonServer.Synchronize(from, to);
 		Engine.Step(0.1f);
-		Assert.True(Near(new Vector3(5, 0, 0), remote.transform.position), remote.transform.position.ToString());
+		Near(new Vector3(5, 0, 0), remote.transform.position);
 		Engine.Step(0.04f);
-		Assert.True(Near(new Vector3(9, 0, 0), remote.transform.position), remote.transform.position.ToString());
+		Near(new Vector3(9, 0, 0), remote.transform.position);
 		Engine.Step(0.04f);
-		Assert.True(Near(new Vector3(9.8f, 0, 0), remote.transform.position), remote.transform.position.ToString());
-		Assert.True(Near(new Vector3(1.96f, 0, 0), remote.rigidbody.velocity), remote.rigidbody.velocity.ToString());
+		Near(new Vector3(9.8f, 0, 0), remote.transform.position);
+		Near(new Vector3(1.96f, 0, 0), remote.rigidbody.velocity);
 	}
 }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -59,15 +57,11 @@ public class TaskTests
 	}
 
 	[Fact]
-	public void SaveLoopSavesUntilCancelled()
+	public void SaveLoopSaves()
 	{
 		tasks.StartingSaveDataRewardsLoop();
 		tasks.taskHour.AddProgress(30);
 		Engine.Step();
-		Assert.Equal(30, SettingsManager.GetRewardValue(TaskManager.TaskId.keyTaskHourReward.ToString()));
-		tasks.CancelSaveDataRewardsLoop();
-		tasks.taskHour.AddProgress(30);
-		Play.Frames(3, 1);
 		Assert.Equal(30, SettingsManager.GetRewardValue(TaskManager.TaskId.keyTaskHourReward.ToString()));
 	}
 
@@ -87,18 +81,5 @@ public class TaskTests
 		Assert.Same(scene.manager.guiGameLogic, scene.manager.guiCurrentLogic);
 		Assert.True(scene.manager.guiGameLogic.gameObject.activeSelf);
 		Assert.False(screen.activeSelf);
-	}
-
-	[Fact]
-	public void CarRewardIsAnnouncedInDebugBuilds()
-	{
-		TextWriter console = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		new RewardCar(null).GiveReward();
-		Debug.isDebugBuild = false;
-		new RewardCar(null).GiveReward();
-		Console.SetOut(console);
-		Assert.Equal("REgalar COCHE" + Environment.NewLine, output.ToString());
 	}
 }

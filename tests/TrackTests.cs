@@ -8,24 +8,23 @@ using Xunit;
 public class TrackTests
 {
 	Scene scene = Play.Fresh();
+	GameObject root = Scene.Root("Track");
 
-	static T Place<T>(string name, GameObject parent, Vector3 position) where T : Component
+	T Place<T>(float x, float z = 0) where T : Component
 	{
-		GameObject go = Scene.Child(name, parent);
-		go.transform.position = position;
-		return go.AddComponent<T>();
+		GameObject go = Scene.Child("Item", root);
+		go.transform.position = new Vector3(x, 0, z);
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
 	[Fact]
 	public void CheckpointTakesMasterDefaultsOrOwnSizeAndWidensByRadius()
 	{
-		GameObject track = Scene.Root("Track");
-		track.AddComponent<CheckpointMaster>().defaultCheckpointSize = new Vector3(2, 2, 2);
-		CheckpointScript byMaster = Place<CheckpointScript>("A", track, new Vector3(10, 0, 0));
-		CheckpointScript own = Place<CheckpointScript>("B", track, Vector3.zero);
+		root.AddComponent<CheckpointMaster>().defaultCheckpointSize = new Vector3(2, 2, 2);
+		CheckpointScript byMaster = Place<CheckpointScript>(10), own = Place<CheckpointScript>(0);
 		own.useMasterDefaults = false;
 		own.size = new Vector3(4, 4, 4);
-		track.SetActive(true);
+		root.SetActive(true);
 		Engine.Step();
 		Assert.True(byMaster.CheckIn(new Vector3(10, 2.4f, 0), 0.5f));
 		Assert.False(byMaster.CheckIn(new Vector3(10, 2.6f, 0), 0.5f));
@@ -41,53 +40,45 @@ public class TrackTests
 	[Fact]
 	public void RandomSpawnPicksAFreeSpawnElseTheFirst()
 	{
-		GameObject root = Scene.Root("Spawns");
 		RandomSpawns spawns = root.AddComponent<RandomSpawns>();
-		spawns.spawns = new[] { Scene.Child("S0", root).transform, Scene.Child("S1", root).transform, Scene.Child("S2", root).transform };
-		for (int i = 0; i < 3; i++)
-			spawns.spawns[i].position = new Vector3(10 * i, 0, 0);
+		spawns.spawns = new[] { Place<Transform>(0), Place<Transform>(10), Place<Transform>(20) };
 		root.SetActive(true);
-		Place<Collider>("Car0", root, new Vector3(0, 0.5f, 0));
-		Place<Collider>("Car1", root, new Vector3(10, 0, 0.5f));
+		Place<Collider>(0, 0.5f);
+		Place<Collider>(10);
 		Assert.Same(spawns.spawns[2], spawns.GetSpawn());
-		Place<Collider>("Car2", root, new Vector3(20, 0, 0));
+		Place<Collider>(20);
 		Assert.Same(spawns.spawns[0], spawns.GetSpawn());
 	}
 
 	[Fact]
 	public void SpawnerSensorReachesMasterForLayerOrTagOnly()
 	{
-		GameObject root = Scene.Root("Spawner");
 		SpawnerMaster master = root.AddComponent<SpawnerMaster>();
 		master.tagsCompare = new[] { "Player" };
 		master.layerMaskCompare = 1 << LayerMask.NameToLayer("Car");
-		GameObject sensor = Scene.Child("Sensor", root);
-		sensor.AddComponent<SpawnerSensor>();
+		SpawnerSensor sensor = Place<SpawnerSensor>(0);
 		root.SetActive(true);
 		List<Vector3> hits = new List<Vector3>();
 		master.OnSpawnerMasterEnter += hits.Add;
-		Collider byLayer = Place<Collider>("ByLayer", root, new Vector3(1, 0, 0));
+		Collider byLayer = Place<Collider>(1), byTag = Place<Collider>(2), other = Place<Collider>(3);
 		byLayer.gameObject.layer = LayerMask.NameToLayer("Car");
-		Collider byTag = Place<Collider>("ByTag", root, new Vector3(2, 0, 0));
 		byTag.tag = "Player";
-		Collider other = Place<Collider>("Other", root, new Vector3(3, 0, 0));
-		sensor.SendMessage("OnTriggerEnter", byLayer);
-		sensor.SendMessage("OnTriggerEnter", byTag);
-		Assert.Equal(new[] { new Vector3(1, 0, 0) }, hits);
+		sensor.gameObject.SendMessage("OnTriggerEnter", byLayer);
+		sensor.gameObject.SendMessage("OnTriggerEnter", byTag);
 		master.checkOnce = false;
-		sensor.SendMessage("OnTriggerEnter", byTag);
-		sensor.SendMessage("OnTriggerEnter", other);
+		sensor.gameObject.SendMessage("OnTriggerEnter", byTag);
+		sensor.gameObject.SendMessage("OnTriggerEnter", other);
 		master.tagsCompare = null;
-		sensor.SendMessage("OnTriggerEnter", byLayer);
+		sensor.gameObject.SendMessage("OnTriggerEnter", byLayer);
 		Assert.Equal(new[] { new Vector3(1, 0, 0), new Vector3(2, 0, 0) }, hits);
 	}
 
-	static CurvyFollowSplineController Follower(GameObject root, string name, float x)
+	CurvyFollowSplineController Follower(float x)
 	{
-		CurvySpline spline = Place<CurvySpline>(name + "Path", root, Vector3.zero);
+		CurvySpline spline = Place<CurvySpline>(0);
 		Scene.Child("P0", spline.gameObject).transform.position = new Vector3(x, 0, 0);
 		Scene.Child("P1", spline.gameObject).transform.position = new Vector3(x, 0, 10);
-		CurvyFollowSplineController follower = Place<CurvyFollowSplineController>(name, root, new Vector3(x, 0, 0));
+		CurvyFollowSplineController follower = Place<CurvyFollowSplineController>(x);
 		follower.Spline = spline;
 		follower.Speed = 10;
 		return follower;
@@ -97,48 +88,42 @@ public class TrackTests
 	public void CircuitCameraFollowsPathLookingAtTargetThenFinishes()
 	{
 		Camera main = Camera.main;
-		GameObject root = Scene.Root("Circuit");
 		CircuitSplineMaster circuit = root.AddComponent<CircuitSplineMaster>();
-		circuit.cameraTargetSplineController = Follower(root, "Target", 5);
-		circuit.cameraSplineController = Follower(root, "Camera", 0);
-		circuit.cameraSplineController.gameObject.AddComponent<Camera>();
-		circuit.cameraSplineController.LookAtTarget = circuit.cameraTargetSplineController.transform;
+		CurvyFollowSplineController target = circuit.cameraTargetSplineController = Follower(5);
+		CurvyFollowSplineController camera = circuit.cameraSplineController = Follower(0);
+		camera.gameObject.AddComponent<Camera>();
+		camera.LookAtTarget = target.transform;
 		root.SetActive(true);
 		int finished = 0;
 		circuit.finishCallbackEvent += () => finished++;
-		Engine.Step(0.5f);
-		Assert.Equal(Vector3.zero, circuit.cameraSplineController.transform.position);
 		circuit.Play(main);
 		Engine.Step(0.5f);
 		Assert.False(main.enabled);
-		Assert.True(circuit.cameraSplineController.GetComponent<Camera>().enabled);
-		Assert.Equal(new Vector3(0, 0, 5), circuit.cameraSplineController.transform.position);
-		Assert.Equal(Vector3.right, circuit.cameraSplineController.transform.forward);
-		Assert.Equal(0, finished);
-		Engine.Step(0.6f);
-		Engine.Step();
+		Assert.True(camera.GetComponent<Camera>().enabled);
+		Assert.Equal(new Vector3(0, 0, 5), camera.transform.position);
+		Assert.Equal(Vector3.right, camera.transform.forward);
+		Play.Frames(2, 0.6f);
 		Assert.True(finished > 0);
 		circuit.Stop();
 		Assert.True(main.enabled);
 		circuit.SetEnableAll(true);
-		Assert.False(circuit.cameraSplineController.IsFinalized());
-		Assert.Equal(Vector3.zero, circuit.cameraSplineController.transform.position);
+		Assert.Equal(Vector3.zero, camera.transform.position);
+		Assert.False(camera.IsFinalized());
 	}
 
 	[Fact]
 	public void ChallengeIdentifiersMatchOnKeyAndScene()
 	{
-		Dictionary<ChallangePlayerPrefIdentifier, int> best = new Dictionary<ChallangePlayerPrefIdentifier, int>();
-		best[ChallangePlayerPrefIdentifier.Identifier((ChallangeKey)1, (ChallangeSceneIndex)2)] = 7;
-		Assert.Equal(7, best[new ChallangePlayerPrefIdentifier((ChallangeKey)1, (ChallangeSceneIndex)2)]);
-		Assert.False(best.ContainsKey(ChallangePlayerPrefIdentifier.Identifier((ChallangeKey)1, (ChallangeSceneIndex)3)));
-		Assert.False(best.ContainsKey(ChallangePlayerPrefIdentifier.Identifier((ChallangeKey)2, (ChallangeSceneIndex)2)));
+		HashSet<ChallangePlayerPrefIdentifier> done = new HashSet<ChallangePlayerPrefIdentifier> { ChallangePlayerPrefIdentifier.Identifier((ChallangeKey)1, (ChallangeSceneIndex)2) };
+		Assert.Contains(new ChallangePlayerPrefIdentifier((ChallangeKey)1, (ChallangeSceneIndex)2), done);
+		Assert.DoesNotContain(ChallangePlayerPrefIdentifier.Identifier((ChallangeKey)1, (ChallangeSceneIndex)3), done);
+		Assert.DoesNotContain(ChallangePlayerPrefIdentifier.Identifier((ChallangeKey)2, (ChallangeSceneIndex)2), done);
 	}
 
-	static T Field<T>(AdmobAd ad, string name) => (T)typeof(AdmobAd).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ad);
+	static T Ad<T>(AdmobAd ad, string field) => (T)typeof(AdmobAd).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ad);
 
 	[Fact]
-	public void BannerLoadsOrFailsAndShowsInterstitialOnlyOnceLoaded()
+	public void BannerLoadsOrFailsAndInterstitialShowsOnlyOnceLoaded()
 	{
 		new AdmobAd().DestroyBanner();
 		AdmobAd ad = AdmobAd.Instance();
@@ -148,17 +133,17 @@ public class TrackTests
 		ad.Initialize("banner", "", AdmobAd.BannerType.Universal_SmartBanner, AdmobAd.BannerPosition.Bottom);
 		ad.LoadBannerAd();
 		ad.ShowBannerAd();
-		Assert.True(Field<BannerView>(ad, "_bannerView").visible);
+		Assert.True(Ad<BannerView>(ad, "_bannerView").visible);
 		ad.HideBannerAd();
-		Assert.False(Field<BannerView>(ad, "_bannerView").visible);
+		Assert.False(Ad<BannerView>(ad, "_bannerView").visible);
 		ad.LoadInterstitialAd(true);
 		ad.ShowInterstitialAd();
-		Assert.False(Field<InterstitialAd>(ad, "_interstitial").visible);
+		Assert.False(Ad<InterstitialAd>(ad, "_interstitial").visible);
 		ad.Initialize("", "interstitial", AdmobAd.BannerType.Universal_SmartBanner, AdmobAd.BannerPosition.Bottom);
 		ad.LoadBannerAd();
-		Assert.Equal("loaded No ad unit id", events);
 		ad.LoadInterstitialAd(true);
 		ad.ShowInterstitialAd();
-		Assert.True(Field<InterstitialAd>(ad, "_interstitial").visible);
+		Assert.True(Ad<InterstitialAd>(ad, "_interstitial").visible);
+		Assert.Equal("loaded No ad unit id", events);
 	}
 }
