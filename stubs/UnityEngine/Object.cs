@@ -21,8 +21,7 @@ namespace UnityEngine
 		public static void Destroy(Object o) => Engine.Destroy(o);
 		public static Object Instantiate(Object original) => Engine.Clone((GameObject)original, null);
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-		public static Object FindObjectOfType(Type type) =>
-			Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+		public static Object FindObjectOfType(Type type) => Engine.Find<Component>().FirstOrDefault(type.IsInstanceOfType);
 	}
 
 	public sealed class GameObject : Object
