@@ -110,6 +110,7 @@ public class NetworkPanel : MonoBehaviour
             
             if (isValid)
             {
+                _connection.OnEventHandler -= OnConnectionEventHandler;
                 _connection.OnEventHandler += OnConnectionEventHandler;
                 _connection.Connect();
             }

@@ -101,7 +101,7 @@ namespace GaldaRa.Network
 
 		/// <summary>
 		/// Field order must match the readers: position, rotation, velocity, angular velocity.
-		/// Velocity fields are not sent without a Rigidbody.
+		/// Without a Rigidbody, zero velocities are sent so the readers stay in step.
 		/// </summary>
 		public static void StreamWrite(ref PhotonStream stream,
 			NetworkSynchronizedItems flag, Transform transform, Rigidbody rigidbody)
@@ -116,17 +116,14 @@ namespace GaldaRa.Network
 				stream.SendNext(transform.rotation);
 			}
 
-			if (rigidbody == null)
-				return;
-
 			if ((NetworkSynchronizedItems.Velocity & flag) != 0)
 			{
-				stream.SendNext(rigidbody.velocity);
+				stream.SendNext(rigidbody != null ? rigidbody.velocity : Vector3.zero);
 			}
 
 			if ((NetworkSynchronizedItems.AngulatVelocity & flag) != 0)
 			{
-				stream.SendNext(rigidbody.angularVelocity);
+				stream.SendNext(rigidbody != null ? rigidbody.angularVelocity : Vector3.zero);
 			}
 		}
 
