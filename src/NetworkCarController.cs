@@ -170,7 +170,7 @@ public class NetworkCarController : MonoBehaviour
 					followTarget.uiCamera = ui3DRoot.GetComponentInChildren<Camera>();
 					// NGUI markup: [c] ignores the label's own tint, [hex] applies the player
 					// colour, [-] and [/c] close both.
-					followTarget.gameObject.GetComponentInChildren<UILabel>().text = "[c][" + Utils.ColorRBGAToHex(randomColor) + "]" + _photonView.owner.name + "[-][/c]";
+					followTarget.gameObject.GetComponentInChildren<UILabel>().text = "[c][" + Utils.ColorRGBAToHex(randomColor) + "]" + _photonView.owner.name + "[-][/c]";
 					followTarget.disableIfInvisible = true;
 
 

@@ -68,6 +68,6 @@ public static class SettingsManager
 
 	public static void SetWorkshopColor(Color color)
 	{
-		PlayerPrefs.SetString("workshopColor", Utils.ColorRBGAToHex(color));
+		PlayerPrefs.SetString("workshopColor", Utils.ColorRGBAToHex(color));
 	}
 }

@@ -7,7 +7,7 @@ namespace GaldaRa
 		/// <summary>
 		/// "RRGGBBAA", as NGUI colour markup takes it; e.g. red at alpha 0.4 gives "FF000066".
 		/// </summary>
-		public static string ColorRBGAToHex(Color color)
+		public static string ColorRGBAToHex(Color color)
 		{
 			return ToHex(color.r) + ToHex(color.g) + ToHex(color.b) + ToHex(color.a);
 		}
