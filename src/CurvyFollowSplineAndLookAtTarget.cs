@@ -9,7 +9,7 @@ public class CurvyFollowSplineAndLookAtTarget : FollowSpline
 	public override void Refresh()
 	{
 		base.Refresh();
-		if ((bool)LookAtTarget)
+		if (LookAtTarget)
 		{
             // Runs after the base update so the rotation toward the target overrides any
             // orientation the path applied.
