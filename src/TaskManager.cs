@@ -108,8 +108,7 @@ public class TaskManager : MonoBehaviour
 				//Day 5 -> First time Car , After credits
 				if (SettingsManager.GetBool("keyFirstTimeLastDayDayliReward", true))
 				{
-					Task t = new Task(TaskId.keyTaskDailyReward.ToString(), new RewardCar(dailyRewardCar));
-					return t;
+					return new Task(TaskId.keyTaskDailyReward.ToString(), new RewardCar(dailyRewardCar));
 				}
 				else
 				{
@@ -119,8 +118,7 @@ public class TaskManager : MonoBehaviour
 		}
 		
 		// Days 0 to 3 and a non-first fifth day fall through to a credit reward built here.
-		Task taskReturn = new Task(TaskId.keyTaskDailyReward.ToString(), new RewardCredit(rewardCredits));
-		return taskReturn;
+		return new Task(TaskId.keyTaskDailyReward.ToString(), new RewardCredit(rewardCredits));
 	}
 
 	public void SaveAllTasks()
