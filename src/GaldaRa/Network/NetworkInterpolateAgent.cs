@@ -117,7 +117,7 @@ namespace GaldaRa.Network
 		public void StreamRead(ref PhotonStream stream,
 			NetworkSynchronizedItems flag, double timestamp)
 		{
-			SyncState _state = new SyncState();
+			SyncState state = new SyncState();
 
 			// 時刻の新しい順に配列を作成する
 			//
@@ -131,28 +131,28 @@ namespace GaldaRa.Network
 
 			if ((NetworkSynchronizedItems.Position & flag) != 0)
 			{
-				stream.Serialize(ref _state.position);
+				stream.Serialize(ref state.position);
 			}
 
 			if ((NetworkSynchronizedItems.Rotation & flag) != 0)
 			{
-				stream.Serialize(ref _state.rotation);
+				stream.Serialize(ref state.rotation);
 			}
 
 			if ((NetworkSynchronizedItems.Velocity & flag) != 0)
 			{
-				stream.Serialize(ref _state.velocity);
+				stream.Serialize(ref state.velocity);
 			}
 
 			if ((NetworkSynchronizedItems.AngulatVelocity & flag) != 0)
 			{
-				stream.Serialize(ref _state.angulatVelocity);
+				stream.Serialize(ref state.angulatVelocity);
 			}
 
-			_state.timestamp = timestamp;
+			state.timestamp = timestamp;
 
 			// 配列の先頭に追加
-			_bufferSyncStates[0] = _state;
+			_bufferSyncStates[0] = state;
 
 			// 配列に記録されているタイムスタンプの数
 			_timestampCount =
