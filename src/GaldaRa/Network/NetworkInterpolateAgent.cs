@@ -10,7 +10,7 @@ namespace GaldaRa.Network
 			public Vector3 position;
 			public Quaternion rotation;
 			public Vector3 velocity;
-			public Vector3 angulatVelocity;
+			public Vector3 angularVelocity;
 
 			public SyncState()
 			{
@@ -18,7 +18,7 @@ namespace GaldaRa.Network
 				position = Vector3.zero;
 				rotation = Quaternion.identity;
 				velocity = Vector3.zero;
-				angulatVelocity = Vector3.zero;
+				angularVelocity = Vector3.zero;
 			}
 		}
 
@@ -91,7 +91,7 @@ namespace GaldaRa.Network
 							oldState.position, newState.position,
 							oldState.rotation, newState.rotation,
 							oldState.velocity, newState.velocity,
-							oldState.angulatVelocity, newState.angulatVelocity,
+							oldState.angularVelocity, newState.angularVelocity,
 							lerp);
 
 						break;
@@ -108,7 +108,7 @@ namespace GaldaRa.Network
 				NetworkSynchronizeHelper.InterpolateLerp(
 					flag, transform, rigidbody,
 					state.position, state.rotation,
-					state.velocity, state.angulatVelocity,
+					state.velocity, state.angularVelocity,
 					t);
 			}
 		}
@@ -146,7 +146,7 @@ namespace GaldaRa.Network
 
 			if ((NetworkSynchronizedItems.AngulatVelocity & flag) != 0)
 			{
-				stream.Serialize(ref state.angulatVelocity);
+				stream.Serialize(ref state.angularVelocity);
 			}
 
 			state.timestamp = timestamp;
