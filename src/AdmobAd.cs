@@ -15,7 +15,7 @@ public class AdmobAd
 	private bool _bannerLoaded = false;
 
 	public string bannerAdUnitId = string.Empty;
-	public string insterstitialAdUnitId = string.Empty;
+	public string interstitialAdUnitId = string.Empty;
 	
 	public event EventHandler<EventArgs> bannerAdLoaded = delegate{};
 	public event EventHandler<EventArgs> bannerAdFailedToLoad = delegate{};
@@ -38,9 +38,9 @@ public class AdmobAd
 		return _instance;
 	}
 	
-	public void Initialize(string bannerAdUnitId, string insterstitialAdUnitId, BannerType type, BannerPosition position) {
+	public void Initialize(string bannerAdUnitId, string interstitialAdUnitId, BannerType type, BannerPosition position) {
 		this.bannerAdUnitId = bannerAdUnitId;
-		this.insterstitialAdUnitId = insterstitialAdUnitId;
+		this.interstitialAdUnitId = interstitialAdUnitId;
 		Initialize(type, position);
 	}
 	
@@ -52,7 +52,7 @@ public class AdmobAd
 		_bannerView = new BannerView(bannerAdUnitId, GetAdSize(type), GetAdPosition(position));
 		_bannerView.AdLoaded += OnBannerAdLoaded;
 		_bannerView.AdFailedToLoad += OnBannerAdFailedToLoad;
-		_interstitial = new InterstitialAd(insterstitialAdUnitId);
+		_interstitial = new InterstitialAd(interstitialAdUnitId);
 		
 		// This one request is reused for every banner and interstitial load.
 		if (_isDebugMode) {
